@@ -1,0 +1,11 @@
+namespace Velsavel.Application.Entities {
+	public class Ball : Velsavel.Application.Entities.Element {
+		protected override void OnCreate() {
+			base.OnCreate();
+		}
+
+		protected override void OnDestroy() {
+			base.OnDestroy();
+		}
+	}
+}

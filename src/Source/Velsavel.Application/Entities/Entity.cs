@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Velsavel.Application.Entities
+{
+	public class Entity : Node
+	{
+		[Header("Entity references")]
+		public Controller controller;
+	}
+}
