@@ -3,7 +3,7 @@ using System;
 using UnityEngine;
 namespace Velsavel.Application
 {
-	public class Generator : Entity
+	public class Generator : Entities.Entity
 	{
 		[Serializable]
 		public struct Components
@@ -34,6 +34,7 @@ namespace Velsavel.Application
 		{
 			switch (controller.p)
 			{
+			case Controller.State.MENU:
 			case Controller.State.FINISH:
 			case Controller.State.REVIVE:
 				Reset();

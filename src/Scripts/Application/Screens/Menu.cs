@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 
 using DG.Tweening;
-using UnityEngine.SocialPlatforms;
 
 using Velsavel.Audio;
 using Velsavel.Entities;

@@ -1,4 +1,3 @@
-using UnityEngine.Rendering;
 using UnityEngine;
 using Velsavel.Audio;
 using DG.Tweening;

@@ -1,5 +1,3 @@
-using Velsavel.Screens.Transitions;
-using Velsavel.Screens.Tweens;
 using UnityEngine;
 
 namespace Velsavel.Application.Screens

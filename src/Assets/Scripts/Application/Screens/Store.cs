@@ -4,8 +4,6 @@ using DG.Tweening;
 using Velsavel;
 using Velsavel.Entities;
 using Velsavel.Application.Misc;
-using Velsavel.Screens.Transitions;
-using Velsavel.Screens.Tweens;
 
 namespace Velsavel.Application.Screens
 {

@@ -1,0 +1,58 @@
+using System;
+
+using UnityEngine;
+
+using Velsavel.Entities;
+
+namespace Velsavel.Application.Screens
+{
+    public class Wheel : Screen
+    {
+        [Header("Wheel references")]
+        public Buttons buttons;
+
+        public override void OnShow()
+        {
+            base.OnShow();
+
+            buttons.close.Create();
+            buttons.close.SetInteractions(true);
+        }
+
+        public override void OnHide()
+        {
+            base.OnHide();
+
+            buttons.close.SetInteractions(false);
+        }
+
+        public override bool CustomShow()
+        {
+            return false;
+        }
+
+        public override bool CustomHide()
+        {
+            return false;
+        }
+
+        public virtual void OnClose()
+        {
+            if (!states.create)
+            {
+                return;
+            }
+
+            Hide(() =>
+            {
+                controller.ChangeState(Controller.State.NONE, 0);
+            });
+        }
+
+        [Serializable]
+        public struct Buttons
+        {
+            public Button close;
+        }
+    }
+}

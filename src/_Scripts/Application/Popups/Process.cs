@@ -1,0 +1,56 @@
+#region Libraries
+
+using System;
+
+#endregion
+
+namespace Velsavel.Application.Popups
+{
+    public class Process : Popup
+    {
+        public enum Type { INCENTIVIZED, PROMOTION }
+
+        protected Type type;
+
+        public override void OnShow ()
+        {
+            base.OnShow ();
+        }
+
+        public override void OnHide ()
+        {
+            base.OnHide ();
+        }
+
+        public virtual void Show (Type type, Action<bool> action, string parameter = "")
+        {
+            this.type = type;
+
+            base.Show (null);
+
+            switch (type)
+            {
+                case Type.INCENTIVIZED:
+                    AdsManager.Instance.ShowRewardedVideo (state =>
+                    {
+                        OnDone (state, action);
+                    });
+                    break;
+
+                case Type.PROMOTION:
+                    OnDone (true, action);
+                    break;
+            }
+        }
+
+        protected virtual void OnDone (bool state, Action<bool> action)
+        {
+            Hide (null);
+
+            if (action != null)
+            {
+                action (state);
+            }
+        }
+    }
+}
