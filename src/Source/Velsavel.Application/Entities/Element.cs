@@ -31,7 +31,7 @@ namespace Velsavel.Application.Entities
 		{
 			base.Update();
 
-			
+			UpdateColor();
 			switch(controller.state)
 			{
 				case Controller.State.GAME :
