@@ -21,13 +21,7 @@ namespace Velsavel.Application.Misc
             base.OnCreate();
             doubled = false;
             claimed = false;
-            SetInteractions(true);
             OnUpdateData();
-        }
-
-        protected override void OnDestroy()
-        {
-            base.OnDestroy();
         }
 
         public virtual int GetDay()

@@ -11,18 +11,6 @@ namespace Velsavel.Application.Misc
 
         protected Item item;
 
-        protected override void OnCreate()
-        {
-            base.OnCreate();
-            SetInteractions(true);
-            OnUpdateData();
-        }
-
-        protected override void OnDestroy()
-        {
-            base.OnDestroy();
-        }
-
         public virtual void SetItem(Item item)
         {
             this.item = item;
@@ -36,11 +24,6 @@ namespace Velsavel.Application.Misc
 
         public virtual void OnUpdateData()
         {
-            if (item == null)
-            {
-                return;
-            }
-
             icon.Create();
             switch (item.type)
             {
@@ -81,11 +64,6 @@ namespace Velsavel.Application.Misc
         protected override void OnPointerClick()
         {
             base.OnPointerClick();
-
-            if (item == null)
-            {
-                return;
-            }
 
             switch (item.state)
             {

@@ -11,22 +11,15 @@ namespace Velsavel.Application.Misc
         public virtual void SetCategory(Item.Category category)
         {
             this.category = category;
-            OnUpdateData();
         }
 
         public virtual void SetType(Item.Type type)
         {
             this.type = type;
-            OnUpdateData();
         }
 
         public virtual void OnUpdateData()
         {
-            if (type == Item.Type.NONE || category == Item.Category.NONE)
-            {
-                return;
-            }
-
             int unlocked = controller.controllers.store.GetItemsCount(type, category, true);
             int all = controller.controllers.store.GetItemsCount(type, category);
             text.SetText(unlocked + "/" + all);

@@ -7,19 +7,11 @@ namespace Velsavel.Application.Misc
 
         public virtual void UpdateUIColor()
         {
-            if (nodes == null)
-            {
-                return;
-            }
-
             UnityEngine.Color color = controller.environment.GetColor();
 
             foreach (Node node in nodes)
             {
-                if (node != null)
-                {
-                    node.SetColor(color.r, color.g, color.b, node.GetFade());
-                }
+                node.SetColor(color.r, color.g, color.b, node.GetFade());
             }
         }
     }

@@ -38,16 +38,6 @@ namespace Velsavel.Application.Screens
             application.Destroy();
         }
 
-        public override bool CustomShow()
-        {
-            return false;
-        }
-
-        public override bool CustomHide()
-        {
-            return false;
-        }
-
         public virtual void OnUpdateData()
         {
             texts.score.SetData(controller.counter.values.score.current);
@@ -58,11 +48,6 @@ namespace Velsavel.Application.Screens
 
         public virtual void OnClose()
         {
-            if (!states.create)
-            {
-                return;
-            }
-
             Hide(() =>
             {
                 controller.ChangeState(Controller.State.MENU, 0);

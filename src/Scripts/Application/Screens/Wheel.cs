@@ -26,23 +26,8 @@ namespace Velsavel.Application.Screens
             buttons.close.SetInteractions(false);
         }
 
-        public override bool CustomShow()
-        {
-            return false;
-        }
-
-        public override bool CustomHide()
-        {
-            return false;
-        }
-
         public virtual void OnClose()
         {
-            if (!states.create)
-            {
-                return;
-            }
-
             Hide(() =>
             {
                 controller.ChangeState(Controller.State.NONE, 0);

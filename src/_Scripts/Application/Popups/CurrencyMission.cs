@@ -46,11 +46,6 @@ namespace Velsavel.Application.Popups
 
         public virtual void OnClose ()
         {
-            if (!states.create)
-            {
-                return;
-            }
-
             controller.counter.OnCurrency (reward);
             controller.counter.Save ();
 

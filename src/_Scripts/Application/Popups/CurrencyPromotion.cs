@@ -55,11 +55,6 @@ namespace Velsavel.Application.Popups
 
         public virtual void OnClose ()
         {
-            if (!states.create)
-            {
-                return;
-            }
-
             Hide (null);
         }
     }

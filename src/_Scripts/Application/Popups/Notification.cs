@@ -26,10 +26,5 @@ namespace Velsavel.Application.Popups
                 })
             );
         }
-
-        public override void OnHide ()
-        {
-            base.OnHide ();
-        }
     }
 }

@@ -33,11 +33,6 @@ namespace Velsavel.Application.Popups
 
         public virtual void OnResume ()
         {
-            if (!states.create)
-            {
-                return;
-            }
-
             Hide (() =>
             {
                 controller.Resume ();

@@ -10,22 +10,8 @@ namespace Velsavel.Application.Popups
     {
         public enum Type { INCENTIVIZED, PROMOTION }
 
-        protected Type type;
-
-        public override void OnShow ()
-        {
-            base.OnShow ();
-        }
-
-        public override void OnHide ()
-        {
-            base.OnHide ();
-        }
-
         public virtual void Show (Type type, Action<bool> action, string parameter = "")
         {
-            this.type = type;
-
             base.Show (null);
 
             switch (type)
@@ -45,12 +31,7 @@ namespace Velsavel.Application.Popups
 
         protected virtual void OnDone (bool state, Action<bool> action)
         {
-            Hide (null);
-
-            if (action != null)
-            {
-                action (state);
-            }
+            Hide (() => action (state));
         }
     }
 }
