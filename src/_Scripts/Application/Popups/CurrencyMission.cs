@@ -10,18 +10,12 @@ namespace Velsavel.Application.Popups
 {
     public class CurrencyMission : Popup
     {
-        [Serializable] public struct Buttons
-        {
-            public Button close;
-        }
-
         [Serializable] public struct Texts
         {
             public Text reward;
         }
 
         [Header ("CurrencyMission references")]
-        public Buttons buttons;
         public Texts texts;
 
         [Header ("CurrencyMission settings")]
@@ -31,17 +25,7 @@ namespace Velsavel.Application.Popups
         {
             base.OnShow ();
 
-            texts.reward.Create (true);
             texts.reward.SetData (reward);
-
-            buttons.close.Create (true);
-            buttons.close.SetInteractions (true);
-        }
-
-        public override void OnHide ()
-        {
-            base.OnHide ();
-            buttons.close.SetInteractions (false);
         }
 
         public virtual void OnClose ()

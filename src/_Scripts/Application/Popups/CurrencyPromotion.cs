@@ -10,18 +10,12 @@ namespace Velsavel.Application.Popups
 {
     public class CurrencyPromotion : Popup
     {
-        [Serializable] public struct Buttons
-        {
-            public Button close;
-        }
-
         [Serializable] public struct Texts
         {
             public Text amount;
         }
 
         [Header ("CurrencyPromotion references")]
-        public Buttons buttons;
         public Texts texts;
 
         protected int amount;
@@ -30,17 +24,7 @@ namespace Velsavel.Application.Popups
         {
             base.OnShow ();
 
-            texts.amount.Create (true);
             texts.amount.SetData (amount);
-
-            buttons.close.Create (true);
-            buttons.close.SetInteractions (true);
-        }
-
-        public override void OnHide ()
-        {
-            base.OnHide ();
-            buttons.close.SetInteractions (false);
         }
 
         public virtual void Show (int amount)
