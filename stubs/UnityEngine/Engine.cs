@@ -82,6 +82,7 @@ namespace UnityEngine {
 				if(!body.gameObject.activeInHierarchy) {
 					body.triggers.Clear();
 					body.solids.Clear();
+					body.velocity = Vector3.zero;
 					continue;
 				}
 				if(body.isKinematic)

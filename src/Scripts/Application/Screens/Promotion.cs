@@ -50,7 +50,7 @@ namespace Velsavel.Application.Screens
                 if (index >= 8)
                 {
                     index = 1;
-                    Storage.SetInt("promotion.index", 0);
+                    Storage.SetInt("promotion.index", index);
                     Storage.Save();
                 }
                 else
