@@ -9,7 +9,6 @@ namespace DG.Tweening {
 
 	public abstract class Tween {
 		public float timeScale = 1f;
-		public object id;
 		internal bool killed, paused, complete;
 		internal int loops = 1;
 		internal LoopType loopType;

@@ -13,14 +13,6 @@ namespace UnityEngine {
 
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class SpaceAttribute : Attribute {
-		public readonly float height;
-
-		public SpaceAttribute() : this(8f) {
-		}
-
-		public SpaceAttribute(float height) {
-			this.height = height;
-		}
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

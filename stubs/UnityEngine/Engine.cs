@@ -34,7 +34,6 @@ namespace UnityEngine {
 			foreach(MonoBehaviour behaviour in current)
 				if(behaviour.started && behaviour.isActiveAndEnabled)
 					Send(behaviour, "Update");
-			Input.ClearEdges();
 		}
 
 		public static void Reset() {

@@ -56,19 +56,5 @@ namespace UnityEngine {
 					found.Add(item);
 			return found.ToArray();
 		}
-
-		public T GetComponentInChildren<T>(bool includeInactive = false) {
-			if(!includeInactive && !activeInHierarchy)
-				return default;
-			T found = GetComponent<T>();
-			if(found != null)
-				return found;
-			foreach(Transform child in transform) {
-				found = child.gameObject.GetComponentInChildren<T>(includeInactive);
-				if(found != null)
-					return found;
-			}
-			return default;
-		}
 	}
 }

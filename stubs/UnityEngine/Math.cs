@@ -1,6 +1,5 @@
 // Stand-in for Unity's Vector3, Color and Mathf.
 using System;
-using System.Globalization;
 
 namespace UnityEngine {
 	[Serializable]
@@ -38,24 +37,12 @@ namespace UnityEngine {
 			return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		}
 
-		public static Vector3 operator -(Vector3 a) {
-			return new Vector3(-a.x, -a.y, -a.z);
-		}
-
 		public static Vector3 operator *(Vector3 a, float d) {
-			return new Vector3(a.x * d, a.y * d, a.z * d);
-		}
-
-		public static Vector3 operator *(float d, Vector3 a) {
 			return new Vector3(a.x * d, a.y * d, a.z * d);
 		}
 
 		public static Vector3 operator /(Vector3 a, float d) {
 			return new Vector3(a.x / d, a.y / d, a.z / d);
-		}
-
-		public override string ToString() {
-			return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
 		}
 	}
 
@@ -102,55 +89,18 @@ namespace UnityEngine {
 				default: return new Color(V, p, q);
 			}
 		}
-
-		public override string ToString() {
-			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-		}
 	}
 
 	public static class Mathf {
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
-		public const float Rad2Deg = 180f / PI;
 
 		public static float Abs(float f) {
 			return Math.Abs(f);
 		}
 
-		public static int Abs(int value) {
-			return Math.Abs(value);
-		}
-
 		public static float Max(float a, float b) {
 			return a > b ? a : b;
-		}
-
-		public static int Max(int a, int b) {
-			return a > b ? a : b;
-		}
-
-		public static float Min(float a, float b) {
-			return a < b ? a : b;
-		}
-
-		public static int Min(int a, int b) {
-			return a < b ? a : b;
-		}
-
-		public static float Clamp(float value, float min, float max) {
-			return value < min ? min : value > max ? max : value;
-		}
-
-		public static int Clamp(int value, int min, int max) {
-			return value < min ? min : value > max ? max : value;
-		}
-
-		public static float Clamp01(float value) {
-			return Clamp(value, 0f, 1f);
-		}
-
-		public static float Lerp(float a, float b, float t) {
-			return a + (b - a) * Clamp01(t);
 		}
 
 		public static float Floor(float f) {

@@ -15,9 +15,7 @@ namespace UnityEngine {
 		}
 
 		public static T Instantiate<T>(T original) where T : Object {
-			GameObject root = original as GameObject ?? (original as Component)?.gameObject;
-			if(root == null)
-				return (T)original.MemberwiseClone();
+			GameObject root = original as GameObject ?? ((Component)(Object)original).gameObject;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			List<Component> originals = new List<Component>();
 			GameObject clone = CloneObject(root, map, originals);

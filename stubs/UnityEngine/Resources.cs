@@ -12,8 +12,6 @@ namespace UnityEngine {
 			if(file == null)
 				return null;
 			string name = Path.GetFileNameWithoutExtension(file);
-			if(type == typeof(Object))
-				type = AssetType(file);
 			if(type == typeof(TextAsset))
 				return new TextAsset(File.ReadAllText(file)) { name = name };
 			if(type == typeof(Texture) || type == typeof(Sprite) || type == typeof(AudioClip)) {
@@ -36,14 +34,6 @@ namespace UnityEngine {
 			if(!Directory.Exists(directory))
 				return null;
 			return Directory.GetFiles(directory, Path.GetFileName(file) + ".*").Where(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(file)).OrderBy(f => f, StringComparer.Ordinal).FirstOrDefault();
-		}
-
-		static Type AssetType(string file) {
-			switch(Path.GetExtension(file).ToLowerInvariant()) {
-				case ".png": case ".jpg": case ".jpeg": case ".tga": case ".psd": return typeof(Texture);
-				case ".wav": case ".mp3": case ".ogg": return typeof(AudioClip);
-				default: return typeof(TextAsset);
-			}
 		}
 	}
 

@@ -13,7 +13,6 @@ namespace UnityEngine {
 
 		public Transform parent {
 			get { return parentTransform; }
-			set { SetParent(value, true); }
 		}
 
 		public Vector3 position {

@@ -123,7 +123,6 @@ namespace Velsavel {
 
 		internal void Name(string name, Tween tween) {
 			names[name] = tween;
-			tween.id = name;
 		}
 
 		internal void PauseTweens(bool state) {
@@ -236,10 +235,6 @@ namespace Velsavel {
 
 		public void SetPosition(double x, double y, double z) {
 			transform.localPosition = new Vector3((float)x, (float)y, (float)z);
-		}
-
-		public float GetPositionX() {
-			return transform.localPosition.x;
 		}
 
 		public float GetPositionY() {

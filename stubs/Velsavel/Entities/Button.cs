@@ -9,10 +9,6 @@ namespace Velsavel.Entities {
 			interactions = state;
 		}
 
-		public bool GetInteractions() {
-			return interactions;
-		}
-
 		public void OnPointerClick(PointerEventData data) {
 			if (interactions) {
 				OnPointerClick();
