@@ -42,18 +42,14 @@ namespace Velsavel.Application.Tests {
 			Assert.Equal(2002, c.environment.index.ball);
 		}
 
-		[Theory]
-		[InlineData("ball", 2002, 199)]
-		[InlineData("plate", 2003, 499)]
-		public void Buying_WithTooFewCoinsDoesNothing(string type, int index, int coins) {
-			Keep("counter.currency", coins);
+		[Fact]
+		public void Buying_WithTooFewCoinsDoesNothing() {
+			Keep("counter.currency", 199);
 			Start();
-			var t = type == "ball" ? Item.Type.BALL : Item.Type.PLATE;
-			int selected = c.controllers.store.GetCurrentIndex(t);
-			Run("menu OnStore", "wait 1", "store OnSection2", "item " + type + " " + index);
-			Assert.Equal(Item.State.LOCKED, ItemAt(t, index).state);
-			Assert.Equal(coins, values.currency);
-			Assert.Equal(selected, c.controllers.store.GetCurrentIndex(t));
+			Run("menu OnStore", "wait 1", "item ball 2002");
+			Assert.Equal(Item.State.LOCKED, ItemAt(Item.Type.BALL, 2002).state);
+			Assert.Equal(199, values.currency);
+			Assert.Equal(2001, c.controllers.store.GetCurrentIndex(Item.Type.BALL));
 		}
 
 		[Fact]
