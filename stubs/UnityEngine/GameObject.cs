@@ -36,24 +36,30 @@ namespace UnityEngine {
 		}
 
 		public T GetComponent<T>() {
-			foreach(Component component in components)
-				if(component is T found)
+			foreach (Component component in components) {
+				if (component is T found) {
 					return found;
+				}
+			}
 			return default;
 		}
 
 		public Component GetComponent(Type type) {
-			foreach(Component component in components)
-				if(type.IsInstanceOfType(component))
+			foreach (Component component in components) {
+				if (type.IsInstanceOfType(component)) {
 					return component;
+				}
+			}
 			return null;
 		}
 
 		public T[] GetComponents<T>() {
 			List<T> found = new List<T>();
-			foreach(Component component in components)
-				if(component is T item)
+			foreach (Component component in components) {
+				if (component is T item) {
 					found.Add(item);
+				}
+			}
 			return found.ToArray();
 		}
 	}

@@ -14,8 +14,9 @@ namespace UnityEngine {
 		}
 
 		internal static void Clear() {
-			for(int i = 0; i < 3; i++)
+			for (int i = 0; i < 3; i++) {
 				held[i] = false;
+			}
 			mousePosition = Vector3.zero;
 		}
 	}

@@ -72,15 +72,16 @@ namespace UnityEngine {
 		}
 
 		public static Color HSVToRGB(float H, float S, float V) {
-			if(S == 0f)
+			if (S == 0f) {
 				return new Color(V, V, V);
+			}
 			float h = (H - Mathf.Floor(H)) * 6f;
 			int sector = (int)Mathf.Floor(h) % 6;
 			float f = h - Mathf.Floor(h);
 			float p = V * (1f - S);
 			float q = V * (1f - S * f);
 			float t = V * (1f - S * (1f - f));
-			switch(sector) {
+			switch (sector) {
 				case 0: return new Color(V, t, p);
 				case 1: return new Color(q, V, p);
 				case 2: return new Color(p, V, t);

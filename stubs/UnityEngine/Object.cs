@@ -21,8 +21,9 @@ namespace UnityEngine {
 			GameObject clone = CloneObject(root, map, originals);
 			clone.name = root.name + "(Clone)";
 			clone.transform.SetParent(root.transform.parent, false);
-			foreach(Component component in originals)
+			foreach (Component component in originals) {
 				CopyFields(component, map[component], map);
+			}
 			return (T)map[original];
 		}
 
@@ -35,62 +36,78 @@ namespace UnityEngine {
 			clone.transform.localEulerAngles = original.transform.localEulerAngles;
 			map[original] = clone;
 			map[original.transform] = clone.transform;
-			foreach(Component component in original.components) {
-				if(component is Transform)
+			foreach (Component component in original.components) {
+				if (component is Transform) {
 					continue;
+				}
 				map[component] = clone.AddComponent(component.GetType());
 				originals.Add(component);
 			}
-			foreach(Transform child in original.transform)
+			foreach (Transform child in original.transform) {
 				CloneObject(child.gameObject, map, originals).transform.SetParent(clone.transform, false);
+			}
 			return clone;
 		}
 
 		static void CopyFields(object original, object clone, Dictionary<Object, Object> map) {
-			for(Type type = original.GetType(); type != null && type != typeof(object); type = type.BaseType)
-				foreach(FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if(field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute)))
+			for (Type type = original.GetType(); type != null && type != typeof(object); type = type.BaseType) {
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if (field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute))) {
 						continue;
-					if(!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null)
+					}
+					if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null) {
 						continue;
-					if(!IsSerialized(field.FieldType))
+					}
+					if (!IsSerialized(field.FieldType)) {
 						continue;
+					}
 					field.SetValue(clone, CopyValue(field.GetValue(original), map));
 				}
-			if(original is Renderer renderer)
+			}
+			if (original is Renderer renderer) {
 				((Renderer)clone).material = new Material(renderer.material);
+			}
 		}
 
 		static bool IsSerialized(Type type) {
-			if(type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type))
+			if (type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type)) {
 				return true;
-			if(type.IsArray)
+			}
+			if (type.IsArray) {
 				return IsSerialized(type.GetElementType());
-			if(type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			}
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) {
 				return IsSerialized(type.GetGenericArguments()[0]);
-			if(type.Assembly == typeof(object).Assembly)
+			}
+			if (type.Assembly == typeof(object).Assembly) {
 				return type.IsValueType;
+			}
 			return type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type) && !typeof(IEnumerable).IsAssignableFrom(type);
 		}
 
 		static object CopyValue(object value, Dictionary<Object, Object> map) {
-			if(value == null)
+			if (value == null) {
 				return null;
+			}
 			Type type = value.GetType();
-			if(value is Object engineObject)
+			if (value is Object engineObject) {
 				return map.TryGetValue(engineObject, out Object clone) ? clone : engineObject;
-			if(type.IsPrimitive || type.IsEnum || value is string || type.Assembly == typeof(object).Assembly && type.IsValueType)
+			}
+			if (type.IsPrimitive || type.IsEnum || value is string || type.Assembly == typeof(object).Assembly && type.IsValueType) {
 				return value;
-			if(value is Array array) {
+			}
+			if (value is Array array) {
 				Array copy = Array.CreateInstance(type.GetElementType(), array.Length);
-				for(int i = 0; i < array.Length; i++)
+				for (int i = 0; i < array.Length; i++) {
 					copy.SetValue(CopyValue(array.GetValue(i), map), i);
+				}
 				return copy;
 			}
-			if(value is IList list) {
+			if (value is IList list) {
 				IList copy = (IList)Activator.CreateInstance(type);
-				foreach(object item in list)
+				foreach (object item in list) {
 					copy.Add(CopyValue(item, map));
+				}
 				return copy;
 			}
 			object result = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null || type.IsValueType ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);

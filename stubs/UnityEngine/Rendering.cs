@@ -37,16 +37,20 @@ namespace UnityEngine {
 
 		public void Play(bool withChildren = true) {
 			isPlaying = true;
-			if(withChildren)
-				foreach(Transform child in transform)
+			if (withChildren) {
+				foreach (Transform child in transform) {
 					child.GetComponent<ParticleSystem>()?.Play(true);
+				}
+			}
 		}
 
 		public void Stop(bool withChildren = true) {
 			isPlaying = false;
-			if(withChildren)
-				foreach(Transform child in transform)
+			if (withChildren) {
+				foreach (Transform child in transform) {
 					child.GetComponent<ParticleSystem>()?.Stop(true);
+				}
+			}
 		}
 	}
 

@@ -9,12 +9,14 @@ namespace UnityEngine {
 
 		public static Object Load(string path, Type type) {
 			string file = Find(path);
-			if(file == null)
+			if (file == null) {
 				return null;
+			}
 			string name = Path.GetFileNameWithoutExtension(file);
-			if(type == typeof(TextAsset))
+			if (type == typeof(TextAsset)) {
 				return new TextAsset(File.ReadAllText(file)) { name = name };
-			if(type == typeof(Texture) || type == typeof(Sprite) || type == typeof(AudioClip)) {
+			}
+			if (type == typeof(Texture) || type == typeof(Sprite) || type == typeof(AudioClip)) {
 				Object asset = (Object)Activator.CreateInstance(type);
 				asset.name = name;
 				return asset;
@@ -28,11 +30,13 @@ namespace UnityEngine {
 
 		static string Find(string path) {
 			string file = Path.Combine(folder, path);
-			if(File.Exists(file))
+			if (File.Exists(file)) {
 				return file;
+			}
 			string directory = Path.GetDirectoryName(file);
-			if(!Directory.Exists(directory))
+			if (!Directory.Exists(directory)) {
 				return null;
+			}
 			return Directory.GetFiles(directory, Path.GetFileName(file) + ".*").Where(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(file)).OrderBy(f => f, StringComparer.Ordinal).FirstOrDefault();
 		}
 	}

@@ -52,8 +52,9 @@ namespace UnityEngine {
 			parentTransform?.children.Remove(this);
 			parentTransform = p;
 			p?.children.Add(this);
-			if(!worldPositionStays)
+			if (!worldPositionStays) {
 				return;
+			}
 			localScale = p == null ? worldScale : Divide(worldScale, p.lossyScale);
 			position = worldPosition;
 			eulerAngles = worldAngles;
