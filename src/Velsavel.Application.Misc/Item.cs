@@ -25,18 +25,11 @@ namespace Velsavel.Application.Misc
         {
             if (state == State.SELECTED)
             {
-                foreach (Item[][] types in controller.controllers.store.GetTypes())
+                ConStore store = controller.controllers.store;
+                Item selected = store.GetItemByIndex(type, store.GetCurrentIndex(type));
+                if (selected != null && selected != this)
                 {
-                    foreach (Item[] categories in types)
-                    {
-                        foreach (Item item in categories)
-                        {
-                            if (item != this && item.type == type && item.state == State.SELECTED)
-                            {
-                                item.ChangeState(controller, State.NORMAL, false);
-                            }
-                        }
-                    }
+                    selected.ChangeState(controller, State.NORMAL, false);
                 }
             }
 

@@ -27,7 +27,6 @@ namespace Velsavel.Application.Screens
             buttons.close.SetInteractions(true);
 
             application.Create();
-            application.SetInteractions(true);
         }
 
         public override void OnHide()

@@ -17,21 +17,13 @@ namespace Velsavel.Application.Popups
             switch (type)
             {
                 case Type.INCENTIVIZED:
-                    AdsManager.Instance.ShowRewardedVideo (state =>
-                    {
-                        OnDone (state, action);
-                    });
+                    AdsManager.Instance.ShowRewardedVideo (state => Hide (() => action (state)));
                     break;
 
                 case Type.PROMOTION:
-                    OnDone (true, action);
+                    Hide (() => action (true));
                     break;
             }
-        }
-
-        protected virtual void OnDone (bool state, Action<bool> action)
-        {
-            Hide (() => action (state));
         }
     }
 }

@@ -34,7 +34,6 @@ namespace Velsavel.Application {
 			values.level = Storage.GetInt("counter.level", 1);
 			values.currency = Storage.GetInt("counter.currency", 0);
 			values.score.best = Storage.GetInt("counter.best", 0);
-			UpdateLevelDistance();
 		}
 		
 		public virtual void OnMenu() {
@@ -78,7 +77,6 @@ namespace Velsavel.Application {
 			if (win) {
 				win = false;
 				values.level++;
-				UpdateLevelDistance();
 			}
 			Save();
 		}

@@ -25,7 +25,7 @@ namespace Velsavel.Application {
 			}
 			float x = UnityEngine.Input.mousePosition.x;
 			float velocity = 0f;
-			if (this.drag && UnityEngine.Time.deltaTime > 0f) {
+			if (this.drag) {
 				velocity = (x - this.x) * sensitivity / UnityEngine.Time.deltaTime;
 			}
 			this.drag = true;
