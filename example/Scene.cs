@@ -94,7 +94,7 @@ namespace Example {
 			});
 			Template<Tunnel>(elements.tunnels, null, controller, tunnel => {
 				tunnel.leng = 75f;
-				Steps(tunnel, "TUNNEL", 75f, 75f, 14f, controller);
+				Steps(tunnel, "TUNNEL", 75f, 75f, 14f);
 				tunnel.left = Child<Node>(tunnel, "left", "DANGER", false, Vector3.zero, new Vector3(2f, 10f, 2f), controller).gameObject;
 				tunnel.right = Child<Node>(tunnel, "right", "DANGER", false, Vector3.zero, new Vector3(2f, 10f, 2f), controller).gameObject;
 				tunnel.left.transform.localPosition = new Vector3(-5f, 0f, 0f);
@@ -102,38 +102,38 @@ namespace Example {
 			});
 			Template<Slope>(elements.thinSlope, null, controller, slope => {
 				slope.leng = 70f;
-				Steps(slope, "SLOP", 70f, 84f, 6f, controller);
+				Steps(slope, "SLOP", 70f, 84f, 6f);
 			});
 			Template<Slope>(elements.thinSlopeS, null, controller, slope => {
 				slope.leng = 80f;
-				Steps(slope, "SLOP", 80f, 96f, 6f, controller);
+				Steps(slope, "SLOP", 80f, 96f, 6f);
 			});
 			// The way down from the start: the ball falls through it and rolls out at its foot.
 			Template<BeginTunnel>(elements.begin, null, controller, begin => {
 				begin.leng = 70f;
-				Child<Node>(begin, "road", "BEGIN", false, new Vector3(0f, -105.5f, 57.5f), new Vector3(14f, 1f, 25f), controller);
+				Part(begin, "road", "BEGIN", false, new Vector3(0f, -105.5f, 57.5f), new Vector3(14f, 1f, 25f));
 			});
-			Template<Disk>(elements.diskCircle, null, controller, disk => Disk(disk, 0, controller));
-			Template<Disk>(elements.diskDiamond, null, controller, disk => Disk(disk, 1, controller));
-			Template<Disk>(elements.diskTriangle, null, controller, disk => Disk(disk, 2, controller));
+			Template<Disk>(elements.diskCircle, null, controller, disk => Disk(disk, 0));
+			Template<Disk>(elements.diskDiamond, null, controller, disk => Disk(disk, 1));
+			Template<Disk>(elements.diskTriangle, null, controller, disk => Disk(disk, 2));
 			Template<Roller>(elements.roller, null, controller, roller => {
 				roller.leng = 170f;
-				Steps(roller, "ROLLER", 170f, 100f, 10f, controller);
+				Steps(roller, "ROLLER", 170f, 100f, 10f);
 			});
 			return elements;
 		}
 
-		static void Disk(Disk disk, int type, Controller controller) {
+		static void Disk(Disk disk, int type) {
 			disk.diskType = type;
 			disk.leng = 30f;
 			disk.jumpRate = 0.3f;
-			Steps(disk, "DISK", 30f, 90f, 30f, controller);
+			Steps(disk, "DISK", 30f, 90f, 30f);
 		}
 
 		// A way down as the boxes of the plain physics can hold it: five steps, each with its collider, from the element's top down by the drop.
-		static void Steps(Node element, string tag, float length, float drop, float width, Controller controller) {
+		static void Steps(Node element, string tag, float length, float drop, float width) {
 			for (int i = 0; i < 5; i++) {
-				Child<Node>(element, "step" + i, tag, false, new Vector3(0f, -drop * i / 5f - 0.5f, length * (i + 0.5f) / 5f), new Vector3(width, 1f, length / 5f), controller);
+				Part(element, "step" + i, tag, false, new Vector3(0f, -drop * i / 5f - 0.5f, length * (i + 0.5f) / 5f), new Vector3(width, 1f, length / 5f));
 			}
 		}
 
@@ -150,13 +150,20 @@ namespace Example {
 			return template;
 		}
 
-		// A part of a prefab with a box collider of its own, tagged as Character looks for it.
+		// A part of a prefab that the element turns back on itself when it is reused: a Node on a plain part.
 		static T Child<T>(Node parent, string name, string tag, bool trigger, Vector3 center, Vector3 size, Controller controller) where T : Node {
-			T child = New<T>(name, parent.transform);
-			child.gameObject.tag = tag;
-			Box(child.gameObject, trigger, center, size);
+			T child = Part(parent, name, tag, trigger, center, size).AddComponent<T>();
 			Fill(child, child.gameObject, controller);
 			return child;
+		}
+
+		// A plain part of a prefab (a mesh in the game, no Node) with a box collider of its own, tagged as Character looks for it.
+		static GameObject Part(Node parent, string name, string tag, bool trigger, Vector3 center, Vector3 size) {
+			GameObject part = new GameObject(name);
+			part.transform.SetParent(parent.transform, false);
+			part.tag = tag;
+			Box(part, trigger, center, size);
+			return part;
 		}
 
 		static BoxCollider Box(GameObject owner, bool trigger, Vector3 center, Vector3 size) {

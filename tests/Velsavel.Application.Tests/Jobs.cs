@@ -165,6 +165,9 @@ namespace Velsavel.Application.Tests {
 			Run("finish OnClose", "wait 1");
 			Assert.Equal(State.MENU, c.state);
 			Assert.True(Shown("menu") && !Shown("finish"));
+			// A second run on the elements the pools hand out again, left to itself: not lost before the level's distance.
+			Run("menu OnStart");
+			Assert.Equal(new[] { State.MENU, State.GAME, State.GAMEWIN }, Play(40));
 			Start();
 			Assert.Equal(score, values.score.best);
 		}
