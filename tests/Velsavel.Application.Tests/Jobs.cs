@@ -177,6 +177,9 @@ namespace Velsavel.Application.Tests {
 			Start();
 			Run("menu OnStore", "wait 1");
 			Assert.Equal(State.STORE, c.state);
+			// 25 balls fill six rows and one more: the next category's separator stands below that row.
+			double lowest = c.screens.store.elements.GetElements().Cast<DisplayStoreElement>().Where(e => e.GetItem().type == Item.Type.BALL).Min(e => e.GetPositionY());
+			Assert.True(c.screens.store.separators.GetElements().Max(s => s.GetPositionY()) < lowest);
 			Run("store OnVideo");
 			Assert.Equal(50, values.currency);
 			Assert.True(Shown("currency.promotion"));

@@ -130,6 +130,11 @@ namespace Velsavel.Application.Screens
                         }
                     }
 
+                    if (counter > 0)
+                    {
+                        positionY -= 280.0F;
+                    }
+
                     category++;
                 }
             }
