@@ -250,7 +250,7 @@ namespace Velsavel.Application {
 				}
 			}
 			
-			if (state) {
+			if (state || lockeds.Count == 0) {
 				return normals[Velsavel.Application.Math.Random(0, normals.Count - 1)];
 			}
 			else {
