@@ -65,6 +65,7 @@ namespace Velsavel.Application.Entities
 		protected double trampoline;
 
 		protected bool ground;
+		protected int grounds;
 		protected bool boost;
 
 		private bool hasEnd;
@@ -102,6 +103,7 @@ namespace Velsavel.Application.Entities
 
 			isDangerDied = false;
 			ground = false;
+			grounds = 0;
 			boost = true;
 			hasBurn = false;
 			trampoline = 0.0;
@@ -412,6 +414,10 @@ namespace Velsavel.Application.Entities
 
 		protected virtual void OnGround(bool ground)
 		{
+			grounds = ground ? grounds + 1 : System.Math.Max(grounds - 1, 0);
+			if(!ground && grounds > 0)
+				return;
+
 			this.ground = ground;
 
 			StopFlyBurn();
