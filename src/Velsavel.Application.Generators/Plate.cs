@@ -114,7 +114,7 @@ namespace Velsavel.Application.Generators
             if (Math.Probably(50))
             {
                 int cnt = Math.Random(1, 8);
-                float gap = 60 / cnt;
+                float gap = 60f / cnt;
                 for (int i = 0; i < cnt; i++)
                 {
                     Node c = controller.elements.coin.Create();
@@ -501,7 +501,6 @@ namespace Velsavel.Application.Generators
                     }
                 }
 
-                index++;
                 Entities.Disk t = null;
                 switch (type)
                 {
