@@ -102,7 +102,7 @@ namespace Velsavel.Application.Tests {
 				Run("menu On" + char.ToUpper(open[0]) + open.Substring(1), "wait 1");
 				Assert.Equal(state, c.state);
 				Run(open + " OnClose", "wait 1");
-				Assert.Equal((State.MENU, state), (c.state, c.p));
+				Assert.Equal((State.MENU, state), (c.state, c.previous));
 				Assert.True(Shown("menu") && !Shown(open));
 			}
 		}

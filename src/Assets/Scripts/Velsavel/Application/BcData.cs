@@ -42,7 +42,7 @@ namespace Velsavel.Application {
 		}
 		
 		public virtual void OnGame() {
-			switch (controller.p) {
+			switch (controller.previous) {
 				case Controller.State.MENU: {
 					values.score.current = 0;
 					values.charactorRevivePostionZ = 0.0;

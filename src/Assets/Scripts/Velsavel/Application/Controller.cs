@@ -65,7 +65,7 @@ namespace Velsavel.Application {
 		[UnityEngine.HideInInspector]
 		public State state;
 		[UnityEngine.HideInInspector]
-		public State p;
+		public State previous;
 		
 		protected override void OnStart() {
 			base.OnStart();
@@ -164,10 +164,10 @@ namespace Velsavel.Application {
 		
 		public virtual void ChangeState(State state = State.NONE, int parameter = 0) {
 			if (state == State.NONE) {
-				state = this.p;
+				state = this.previous;
 			}
 			if (this.state != state) {
-				this.p = this.state;
+				this.previous = this.state;
 				this.state = state;
 				switch (this.state) {
 					case State.LOSE: OnLose(parameter); break;

@@ -70,7 +70,7 @@ namespace Velsavel.Application
             controller.cameras.main.StopTweens(false);
             Node_Position.SetPosition(controller.cameras.main, 0d, 9d, -2d);
 
-            switch (controller.p)
+            switch (controller.previous)
             {
                 case Controller.State.GAME:
                 case Controller.State.FINISH:
@@ -114,7 +114,7 @@ namespace Velsavel.Application
 
             AdsManager.Instance.UmEvent(AdsManager.START_GAME, String.Empty + controller.counter.values.level);
 
-            switch (controller.p)
+            switch (controller.previous)
             {
                 case Controller.State.MENU:
                     Reset();
@@ -143,7 +143,7 @@ namespace Velsavel.Application
 
             AdsManager.Instance.HideBanner();
 
-            switch (controller.p)
+            switch (controller.previous)
             {
                 case Controller.State.LOSE:
                 case Controller.State.GAME:

@@ -19,7 +19,7 @@ namespace Velsavel.Application
 
 		public virtual void OnMenu()
 		{
-			switch (controller.p)
+			switch (controller.previous)
 			{
 			case Controller.State.GAME:
 			case Controller.State.FINISH:
@@ -32,7 +32,7 @@ namespace Velsavel.Application
 
 		public virtual void OnGame()
 		{
-			switch (controller.p)
+			switch (controller.previous)
 			{
 			case Controller.State.MENU:
 			case Controller.State.FINISH:

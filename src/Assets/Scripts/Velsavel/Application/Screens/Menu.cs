@@ -39,7 +39,7 @@ namespace Velsavel.Application.Screens
         public override void OnShow()
         {
             base.OnShow();
-            switch (controller.p)
+            switch (controller.previous)
             {
                 case Controller.State.GAME:
                 case Controller.State.FINISH:

@@ -130,7 +130,7 @@ namespace Velsavel.Application.Screens
         {        
             Hide(() =>
             {
-                switch (controller.p)
+                switch (controller.previous)
                 {
                     case Controller.State.NONE:
                         {
