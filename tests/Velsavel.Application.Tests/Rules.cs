@@ -150,7 +150,7 @@ namespace Velsavel.Application.Tests {
 			LoseRun();
 			double fell = c.character.GetPositionZ();
 			Run("revive OnAction", "wait 0.5");
-			Assert.Equal(fell, values.charactorRevivePostionZ);
+			Assert.Equal(fell, values.characterRevivePositionZ);
 			double distance = c.character.GetPositionZ() + fell;
 			Assert.InRange(values.score.current, (int)distance - 1, (int)distance);
 			Assert.Equal(distance / values.levelDistance, c.screens.game.progressForeground.GetProgress(), 2);

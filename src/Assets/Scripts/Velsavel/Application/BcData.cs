@@ -15,7 +15,7 @@ namespace Velsavel.Application {
 			public int colorIndex;
 			public int time;
 			public double levelDistance;
-			public double charactorRevivePostionZ;
+			public double characterRevivePositionZ;
 			public float newBallNotifyTime;
 			public bool needShowIntAd = true;
 		}
@@ -24,7 +24,7 @@ namespace Velsavel.Application {
 		public GameType gameType;
 		public Values values = new Values();
 		[UnityEngine.HideInInspector]
-		public int resetTime;
+		public int revives;
 		
 		protected bool win;
 		protected bool best;
@@ -45,9 +45,9 @@ namespace Velsavel.Application {
 			switch (controller.previous) {
 				case Controller.State.MENU: {
 					values.score.current = 0;
-					values.charactorRevivePostionZ = 0.0;
+					values.characterRevivePositionZ = 0.0;
 					values.needShowIntAd = true;
-					resetTime = 0;
+					revives = 0;
 					win = false;
 					best = false;
 					break;
@@ -60,7 +60,7 @@ namespace Velsavel.Application {
 		}
 		
 		public virtual void OnRevive() {
-			resetTime++;
+			revives++;
 		}
 		
 		public virtual void OnLose() {
@@ -85,8 +85,8 @@ namespace Velsavel.Application {
 			values.currency += value;
 		}
 		
-		public virtual void addCharactorReviveDistance(double distance) {
-			values.charactorRevivePostionZ += distance;
+		public virtual void AddCharacterReviveDistance(double distance) {
+			values.characterRevivePositionZ += distance;
 		}
 		
 		public virtual void Save() {
@@ -108,7 +108,7 @@ namespace Velsavel.Application {
 		}
 		
 		public virtual void UpdateGame() {
-			int score = (int)(controller.character.GetPositionZ() + values.charactorRevivePostionZ);
+			int score = (int)(controller.character.GetPositionZ() + values.characterRevivePositionZ);
 			if (score > values.score.current) {
 				int gain = score - values.score.current;
 				values.score.current = score;

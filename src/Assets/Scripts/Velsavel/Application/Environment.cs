@@ -277,7 +277,7 @@ namespace Velsavel.Application
                 {
                     controller.screens.game.Hide(() =>
                         {
-                            if (controller.counter.resetTime < 3 && AdsManager.Instance.IsReadyRewardedVideo() &&
+                            if (controller.counter.revives < 3 && AdsManager.Instance.IsReadyRewardedVideo() &&
                                 controller.counter.values.score.current >= 200 &&
                                 controller.controllers.mission.GetCurrentMission().state != Mission.State.COMPLETE)
                             {

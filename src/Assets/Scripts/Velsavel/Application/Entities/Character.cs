@@ -206,7 +206,7 @@ namespace Velsavel.Application.Entities
 				isDangerDied = true;
 
 				AdsManager.Instance.UmEvent(AdsManager.DANGER_LOSE, "" + controller.counter.values.level);
-				if(Node_Position.GetPositionZ(this) + controller.counter.values.charactorRevivePostionZ >= controller.counter.values.levelDistance)
+				if(Node_Position.GetPositionZ(this) + controller.counter.values.characterRevivePositionZ >= controller.counter.values.levelDistance)
 					controller.ChangeState(Controller.State.GAMEWIN, 0);
 				else
 					controller.ChangeState(Controller.State.LOSE, 0);
@@ -655,7 +655,7 @@ namespace Velsavel.Application.Entities
 
 			if(Node_Position.GetPositionY(this) < controller.generator.components.plate.position.y - 30.0f)
 			{
-				if(Node_Position.GetPositionZ(this) + controller.counter.values.charactorRevivePostionZ >= controller.counter.values.levelDistance)
+				if(Node_Position.GetPositionZ(this) + controller.counter.values.characterRevivePositionZ >= controller.counter.values.levelDistance)
 					controller.ChangeState(Controller.State.GAMEWIN, 0);
 				else
 					controller.ChangeState(Controller.State.LOSE, 0);

@@ -610,7 +610,7 @@ namespace Velsavel.Application.Generators
                     }
                 }
 
-                if (!finish && position.z + 50 + controller.counter.values.charactorRevivePostionZ >= controller.counter.values.levelDistance)
+                if (!finish && position.z + 50 + controller.counter.values.characterRevivePositionZ >= controller.counter.values.levelDistance)
                 {
                     finish = true;
                     CreateFinish();

@@ -116,7 +116,7 @@ namespace Velsavel.Application.Screens
         {
             base.Update();
 
-            Node_Progress.SetProgress(progressForeground, (controller.character.GetPositionZ() + controller.counter.values.charactorRevivePostionZ) / controller.counter.values.levelDistance);
+            Node_Progress.SetProgress(progressForeground, (controller.character.GetPositionZ() + controller.counter.values.characterRevivePositionZ) / controller.counter.values.levelDistance);
             Node_Position.SetPositionX(progressElement, (progressForeground.GetWidth() - 50) * (progressForeground.GetProgress() - 0.5));
         }
 

@@ -237,7 +237,7 @@ namespace Velsavel.Application.Screens
                     Hide(delegate ()
                     {
                         double distance = controller.character.GetPositionZ();
-                        controller.counter.addCharactorReviveDistance(distance);
+                        controller.counter.AddCharacterReviveDistance(distance);
                         controller.environment.Reset();
 						
 						AdsManager.Instance.UmEvent(AdsManager.GAME_Revive, "" + controller.counter.values.level);
