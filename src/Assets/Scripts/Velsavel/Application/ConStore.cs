@@ -63,7 +63,7 @@ namespace Velsavel.Application {
 			return false;
 		}
 		
-		public virtual bool UnLock(Misc.Item.Type t, int i) {
+		public virtual bool Unlock(Misc.Item.Type t, int i) {
 			Misc.Item item = GetItemByIndex(t, i);
 			if (item != null && item.state == Misc.Item.State.LOCKED) {
 				controller.popups.unlock.index.Show(item.index, item.type, delegate() {
@@ -78,7 +78,7 @@ namespace Velsavel.Application {
 			return false;
 		}
 		
-		public virtual void UsePlantByLv(int lv) {
+		public virtual void UsePlateByLevel(int lv) {
 			if (lv <= 0) {
 				lv = 1;
 			}

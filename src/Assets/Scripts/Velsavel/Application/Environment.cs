@@ -327,7 +327,7 @@ namespace Velsavel.Application
                             {
                                 if (controller.counter.values.level <= 2)
                                 {
-                                    unLocked = controller.controllers.store.UnLock(Item.Type.BALL, controller.counter.values.level + 2001);
+                                    unLocked = controller.controllers.store.Unlock(Item.Type.BALL, controller.counter.values.level + 2001);
                                 }
                                 else
                                 {
@@ -338,7 +338,7 @@ namespace Velsavel.Application
                                 }
                             }
 
-                            controller.controllers.store.UsePlantByLv(controller.counter.values.level);
+                            controller.controllers.store.UsePlateByLevel(controller.counter.values.level);
 
                             if (!unLocked)
                             {

@@ -145,7 +145,7 @@ namespace Velsavel.Application.Entities
 				case "SLOP": OnCollisionEnterWithSlop(collision); break;
 				case "TUNNEL": OnCollisionEnterWithTunnel(collision); break;
 				case "DANGER": OnCollisionEnterWithDanger(collision); break;
-				case "BEGIN": OnCollisionEnterWithBEGIN(collision); break;
+				case "BEGIN": OnCollisionEnterWithBegin(collision); break;
 				case "DISK": OnCollisionEnterWithDisk(collision); break;
 				case "ROLLER": OnCollisionEnterWithRoller(collision); break;
 			}
@@ -193,7 +193,7 @@ namespace Velsavel.Application.Entities
 			}
 		}
 
-		protected virtual void OnCollisionEnterWithBEGIN(Collision collision)
+		protected virtual void OnCollisionEnterWithBegin(Collision collision)
 		{
 			lastBlockId = 0;
 			speed = 5.0;

@@ -571,7 +571,7 @@ namespace Velsavel.Application.Generators
             }
         }
 
-        void CreateDecorationn()
+        void CreateDecorations()
         {
             if (settings.decoration.active)
             {
@@ -751,7 +751,7 @@ namespace Velsavel.Application.Generators
                     }
                 }
 
-                CreateDecorationn();
+                CreateDecorations();
 
                 if (drop)
                 {
