@@ -19,7 +19,7 @@ namespace Velsavel.Application {
 		}
 		
 	    public virtual Structure.Application GetApplication() {
-			return this.structure.applications[Math.Random(0, (this.structure.applications.Length - 1))];
+			return this.structure.applications[Math.Random(0, this.structure.applications.Length - 1)];
 		}
 	}
 }

@@ -322,16 +322,16 @@ namespace Velsavel.Application
                 {
                     controller.screens.game.Hide(() =>
                         {
-                            bool unLocked = false;
+                            bool unlocked = false;
                             if (controller.counter.values.level <= 23)
                             {
                                 if (controller.counter.values.level <= 2)
                                 {
-                                    unLocked = controller.controllers.store.Unlock(Item.Type.BALL, controller.counter.values.level + 2001);
+                                    unlocked = controller.controllers.store.Unlock(Item.Type.BALL, controller.counter.values.level + 2001);
                                 }
                                 else
                                 {
-                                    unLocked =
+                                    unlocked =
                                         controller.controllers.store.ShowNewBallUnlock(
                                             controller.counter.values.level + 2001);
                                     controller.counter.values.newBallNotifyTime = Time.time + 120f;
@@ -340,7 +340,7 @@ namespace Velsavel.Application
 
                             controller.controllers.store.UsePlateByLevel(controller.counter.values.level);
 
-                            if (!unLocked)
+                            if (!unlocked)
                             {
                                 switch (controller.controllers.mission.GetCurrentMission().state)
                                 {
@@ -371,7 +371,7 @@ namespace Velsavel.Application
 
         public virtual void Reset()
         {
-            colorIndex = (colorIndex + 1) % 7;
+            colorIndex = (colorIndex + 1) % colorBHs.Length;
             controller.Reset();
 
             UpdateColor(false);
@@ -458,9 +458,9 @@ namespace Velsavel.Application
 
         public virtual void UpdateParticles() {
             float yVelocity = Mathf.Abs(Node_Physics.GetVelocityY(controller.character));
-            float xVelocity = Mathf.Abs(Node_Physics.GetVelocityZ(controller.character));
+            float zVelocity = Mathf.Abs(Node_Physics.GetVelocityZ(controller.character));
 
-             float velocity = Math.Max(yVelocity, xVelocity);
+             float velocity = Math.Max(yVelocity, zVelocity);
 
              if (velocity > 50f) {
                  for (int i = 0; i < velocity/50f; i++)

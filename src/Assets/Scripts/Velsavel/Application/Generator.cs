@@ -44,7 +44,7 @@ namespace Velsavel.Application
 
 		public virtual void Reset()
 		{
-			foreach (Transform item in base.transform)
+			foreach (Transform item in transform)
 			{
 				item.GetComponent<Generators.Components>().Reset();
 			}
@@ -62,17 +62,17 @@ namespace Velsavel.Application
 
 		public virtual void UpdateComponents()
 		{
-			bool flag = false;
-			while (!flag)
+			bool done = false;
+			while (!done)
 			{
-				flag = true;
-				for (int i = 0; i < base.transform.childCount; i++)
+				done = true;
+				for (int i = 0; i < transform.childCount; i++)
 				{
-					Generators.Components component = base.transform.GetChild(i).GetComponent<Generators.Components>();
+					Generators.Components component = transform.GetChild(i).GetComponent<Generators.Components>();
 					component.Create();
 					if (component.State())
 					{
-						flag = false;
+						done = false;
 					}
 				}
 			}

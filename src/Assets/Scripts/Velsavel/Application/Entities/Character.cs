@@ -333,8 +333,8 @@ namespace Velsavel.Application.Entities
 		protected virtual void OnTriggerEnterWithPlate(Collider collider, Plate plate)
 		{
 			lastBlockId = 1;
-			bool c2 = base.transform.position.x > plate.transform.position.x + 0.1 - 6f * Node_Scale.GetScaleX(plate) / 2f && base.transform.position.x < plate.transform.position.x - 0.1 + 6f * Node_Scale.GetScaleX(plate) / 2f;
-			if(!c2)
+			bool inside = transform.position.x > plate.transform.position.x + 0.1 - 6f * Node_Scale.GetScaleX(plate) / 2f && transform.position.x < plate.transform.position.x - 0.1 + 6f * Node_Scale.GetScaleX(plate) / 2f;
+			if(!inside)
 				Node_Physics.SetVelocityY(this, 10.0);
 
 			speed = plate.GetSpeed();
@@ -508,7 +508,7 @@ namespace Velsavel.Application.Entities
 			AdsManager.Instance.UmEvent(AdsManager.LOSE_LAST_BLOCK, "" + lastBlockId);
 
 			this.Sequence(
-				Tweener_Scale.Scale(this, 0.099999999f, 0.0), 
+				Tweener_Scale.Scale(this, 0.1f, 0.0), 
 				Tweener_Misc.Finish(this, () => {
 					Destroy(true);
 				})
@@ -541,7 +541,7 @@ namespace Velsavel.Application.Entities
 				hitParticles.gameObject.SetActive(false);
 			}
 
-			bool findtag = false;
+			bool found = false;
 			foreach(int id in lightIds)
 			{
 				if(id == controller.environment.index.ball)
@@ -549,11 +549,11 @@ namespace Velsavel.Application.Entities
 					effType = EffType.LIGHT;
 					flyParticles =  linghtParticles;
 					flyParticles.gameObject.SetActive(true);
-					findtag = true;
+					found = true;
 					break;
 				}
 			}
-			if(findtag == false)
+			if(found == false)
 			{
 				foreach(int id in fireIds)
 				{
@@ -562,12 +562,12 @@ namespace Velsavel.Application.Entities
 						effType = EffType.FIRE;
 						flyParticles =  fireParticles;
 						flyParticles.gameObject.SetActive(true);
-						findtag = true;
+						found = true;
 						break;
 					}
 				}
 			}
-			if(findtag == false)
+			if(found == false)
 			{
 				foreach(int id in teleIds)
 				{
@@ -582,12 +582,12 @@ namespace Velsavel.Application.Entities
 						hitParticles.gameObject.SetActive(true);
 						
 						followParticles.Play(true);
-						findtag = true;
+						found = true;
 						break;
 					}
 				}
 			}
-			if(findtag == false)
+			if(found == false)
 			{
 				foreach(int id in waterIds)
 				{
@@ -596,12 +596,12 @@ namespace Velsavel.Application.Entities
 						effType = EffType.SHUI;
 						flyParticles =  shuiParticles;
 						flyParticles.gameObject.SetActive(true);
-						findtag = true;
+						found = true;
 						break;
 					}
 				}
 			}
-			if(findtag == false)
+			if(found == false)
 			{
 				foreach(int id in snowIds)
 				{
@@ -610,7 +610,7 @@ namespace Velsavel.Application.Entities
 						effType = EffType.SNOW;
 						flyParticles =  snowParticles;
 						flyParticles.gameObject.SetActive(true);
-						findtag = true;
+						found = true;
 						break;
 					}
 				}

@@ -32,14 +32,14 @@ namespace Velsavel.Application.Entities
 			base.OnDestroy();
 		}
 
-		public virtual void EnableColliders(int index)
+		public virtual void EnableColliders(int count)
 		{
 			collider1.enabled = true;
 			collider2.enabled = true;
-			collider1.center = new Vector3(0f, -0.8f, 15.63f * ((float)index * 1f) / 2f);
-			collider1.size = new Vector3(6f, 2f, 15.63f * ((float)index * 1f));
-			collider2.center = new Vector3(0f, -0f, 15.63f * ((float)index * 1f) / 2f);
-			collider2.size = new Vector3(6f, 2f, 15.63f * ((float)index * 1f));
+			collider1.center = new Vector3(0f, -0.8f, 15.63f * count / 2f);
+			collider1.size = new Vector3(6f, 2f, 15.63f * count);
+			collider2.center = new Vector3(0f, 0f, 15.63f * count / 2f);
+			collider2.size = new Vector3(6f, 2f, 15.63f * count);
 		}
 
 		public virtual void DisableColliders()

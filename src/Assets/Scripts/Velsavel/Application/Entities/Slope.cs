@@ -18,16 +18,16 @@ namespace Velsavel.Application.Entities
 			base.OnCreate();
 			Node_Misc.SetParent(this, controller.environment.parent, false);
 			UpdateTexture();
-			int num = Math.Random(0, 50);
-			for (int result = 0; result < coins.Length; result++)
+			int chance = Math.Random(0, 50);
+			for (int i = 0; i < coins.Length; i++)
 			{
-				if (Math.Probably(num))
+				if (Math.Probably(chance))
 				{
-					coins[result].Create(true);
+					coins[i].Create(true);
 				}
 				else
 				{
-					coins[result].Destroy(true);
+					coins[i].Destroy(true);
 				}
 			}
 		}

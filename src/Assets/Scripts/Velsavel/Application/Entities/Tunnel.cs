@@ -22,55 +22,55 @@ namespace Velsavel.Application.Entities
 			base.OnCreate();
 			Node_Misc.SetParent(this, controller.environment.parent, false);
 			UpdateTexture();
-			int num = Math.Random(0, 50);
-			num += Math.Min(controller.counter.values.level * 3, 50);
+			int danger = Math.Random(0, 50);
+			danger += Math.Min(controller.counter.values.level * 3, 50);
 			if (controller.counter.values.level <= 3)
 			{
-				num = 0;
+				danger = 0;
 			}
-			if (num > 85)
+			if (danger > 85)
 			{
 				left.SetActive(true);
 				right.SetActive(true);
 				if (Math.Probably(50))
 				{
-					int num2 = Math.Random(5, 20) - 5;
-					Vector3 localPosition = new Vector3(right.transform.localPosition.x, -15 - num2, num2);
+					int offset = Math.Random(5, 20) - 5;
+					Vector3 localPosition = new Vector3(right.transform.localPosition.x, -15 - offset, offset);
 					right.transform.localPosition = localPosition;
-					num2 = Math.Random(0, 10) + 25;
+					offset = Math.Random(0, 10) + 25;
 					localPosition.x = left.transform.localPosition.x;
-					localPosition.y -= num2;
-					localPosition.z += num2;
+					localPosition.y -= offset;
+					localPosition.z += offset;
 					left.transform.localPosition = localPosition;
 				}
 				else
 				{
-					int num2 = Math.Random(5, 20) - 5;
-					Vector3 localPosition = new Vector3(left.transform.localPosition.x, -15 - num2, num2);
+					int offset = Math.Random(5, 20) - 5;
+					Vector3 localPosition = new Vector3(left.transform.localPosition.x, -15 - offset, offset);
 					left.transform.localPosition = localPosition;
-					num2 = Math.Random(0, 10) + 25;
+					offset = Math.Random(0, 10) + 25;
 					localPosition.x = right.transform.localPosition.x;
-					localPosition.y -= num2;
-					localPosition.z += num2;
+					localPosition.y -= offset;
+					localPosition.z += offset;
 					right.transform.localPosition = localPosition;
 				}
 			}
-			else if (num > 45)
+			else if (danger > 45)
 			{
 				if (Math.Probably(50))
 				{
 					left.SetActive(true);
 					right.SetActive(false);
-					int num2 = Math.Random(10, 40);
-					Vector3 localPosition = new Vector3(left.transform.localPosition.x, -15 - num2, num2);
+					int offset = Math.Random(10, 40);
+					Vector3 localPosition = new Vector3(left.transform.localPosition.x, -15 - offset, offset);
 					left.transform.localPosition = localPosition;
 				}
 				else
 				{
 					left.SetActive(false);
 					right.SetActive(true);
-					int num2 = Math.Random(10, 40);
-					Vector3 localPosition = new Vector3(right.transform.localPosition.x, -15 - num2, num2);
+					int offset = Math.Random(10, 40);
+					Vector3 localPosition = new Vector3(right.transform.localPosition.x, -15 - offset, offset);
 					right.transform.localPosition = localPosition;
 				}
 			}

@@ -364,7 +364,7 @@ namespace Velsavel.Application.Generators
                                 {
                                     Node c = controller.elements.coin.Create();
                                     Node_Misc.SetParent(c, t);
-                                    Node_Position.SetPosition(c, 0 + offsetW, 0.5, i + coinEnd + coinStart);
+                                    Node_Position.SetPosition(c, offsetW, 0.5, i + coinEnd + coinStart);
                                     Node_Scale.SetScale(c, 2 / ((1 / 6.0) * bufferSize.x), 2d / settings.plate.size.y, 2d / settings.plate.size.z);
                                 }
 
@@ -403,18 +403,17 @@ namespace Velsavel.Application.Generators
                                     }
 
                                     int p = Math.Probably(50) ? -1 : 1;
-                                    float mulW = rndSpaceX;
-                                    if (position.x < -settings.plate.space.x + bufferSize.x * mulW)
+                                    if (position.x < -settings.plate.space.x + bufferSize.x * rndSpaceX)
                                     {
-                                        position.x = position.x + bufferSize.x * mulW;
+                                        position.x += bufferSize.x * rndSpaceX;
                                     }
-                                    else if (position.x > settings.plate.space.x - bufferSize.x * mulW)
+                                    else if (position.x > settings.plate.space.x - bufferSize.x * rndSpaceX)
                                     {
-                                        position.x = position.x - bufferSize.x * mulW;
+                                        position.x -= bufferSize.x * rndSpaceX;
                                     }
                                     else
                                     {
-                                        position.x = Math.Range(position.x + bufferSize.x * mulW * p, -settings.plate.space.x, settings.plate.space.x);
+                                        position.x = Math.Range(position.x + bufferSize.x * rndSpaceX * p, -settings.plate.space.x, settings.plate.space.x);
                                     }
                                 }
                                 else
@@ -449,37 +448,36 @@ namespace Velsavel.Application.Generators
             }
             int rnd = Math.Random(1, 5);
             int type = 0;
-            int type2 = 0;
-            type2 = Math.Random(0, 100);
+            int roll = Math.Random(0, 100);
             if (controller.counter.values.level > 6)
             {
-                if (type2 > 75)
+                if (roll > 75)
                 {
                     type = 3;
                 }
-                else if (type2 > 55)
+                else if (roll > 55)
                 {
                     type = 2;
                 }
-                else if (type2 > 35)
+                else if (roll > 35)
                 {
                     type = 1;
                 }
             }
             else if (controller.counter.values.level > 4)
             {
-                if (type2 > 70)
+                if (roll > 70)
                 {
                     type = 1;
                 }
-                else if (type2 > 40)
+                else if (roll > 40)
                 {
                     type = 2;
                 }
             }
             else if (controller.counter.values.level > 3)
             {
-                if (type2 > 60)
+                if (roll > 60)
                 {
                     type = 1;
                 }
@@ -547,12 +545,12 @@ namespace Velsavel.Application.Generators
                         break;
 
                     case 3:
-                        type2 = Math.Random(0, 100);
-                        if (type2 < 40)
+                        roll = Math.Random(0, 100);
+                        if (roll < 40)
                         {
                             t = controller.elements.diskCircle.Create() as Entities.Disk;
                         }
-                        else if (type2 < 70)
+                        else if (roll < 70)
                         {
                             t = controller.elements.diskDiamond.Create() as Entities.Disk;
                         }
@@ -575,8 +573,8 @@ namespace Velsavel.Application.Generators
         {
             if (settings.decoration.active)
             {
-                int playerPos = (int)position.z;
-                while (decorationsPosZ < playerPos)
+                int positionZ = (int)position.z;
+                while (decorationsPosZ < positionZ)
                 {
                     for (int j = 0; j < 2; j++)
                     {
@@ -755,15 +753,13 @@ namespace Velsavel.Application.Generators
 
                 if (drop)
                 {
-                    float height = Math.Random(100.0, 300.0);
-                    position.y -= height;
+                    position.y -= Math.Random(100.0, 300.0);
                     dropIndex = 10;
                 }
 
                 if (finish)
                 {
-                    int finishH = 10;
-                    position.y -= finishH;
+                    position.y -= 10;
                 }
             }
         }

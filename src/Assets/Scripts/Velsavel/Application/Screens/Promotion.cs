@@ -60,7 +60,7 @@ namespace Velsavel.Application.Screens
                 }
             }
 
-            for (int i = 0; i < (7); i++)
+            for (int i = 0; i < 7; i++)
             {
                 elements[i].Create();
             }
@@ -76,7 +76,7 @@ namespace Velsavel.Application.Screens
         {
             base.OnHide();
 
-            for (int i = 0; i < (7); i++)
+            for (int i = 0; i < 7; i++)
             {
                 elements[i].Destroy();
             }
@@ -157,7 +157,7 @@ namespace Velsavel.Application.Screens
         {
             AdsManager.Instance.ShowRewardedVideo((state) =>
             {
-                if (state == true)
+                if (state)
                 {
                     int choice = 0;
                     for (int i = 0; i < 7; i++)

@@ -113,11 +113,11 @@ namespace Velsavel.Application.Screens
                     positionX = -330.0F;
                     counter = 0;
 
-                    foreach (Item items in categories)
+                    foreach (Item item in categories)
                     {
                         DisplayStoreElement element = (DisplayStoreElement)elements.Create();
                         element.SetParent(content);
-                        element.SetItem(items);
+                        element.SetItem(item);
                         element.SetPosition(positionX, positionY);
                         positionX += 220.0F;
                         counter++;
