@@ -20,7 +20,7 @@ namespace Velsavel.Application {
 			public bool needShowIntAd = true;
 		}
 		
-		[UnityEngine.HeaderAttribute("BcData settings")]
+		[UnityEngine.Header("BcData settings")]
 		public GameType gameType;
 		public Values values = new Values();
 		[UnityEngine.HideInInspector]

@@ -2,7 +2,7 @@ namespace Velsavel.Application {
 	public class ConNotifications : Application.Entities.Entity {
 		public enum Type { NONE, SCORE, COLOR, MISSION }
 		
-		[UnityEngine.HeaderAttribute("Notifications Controller references")]
+		[UnityEngine.Header("Notifications Controller references")]
 		public Application.Popups.Notification score;
 		public Application.Popups.Notification color;
 		public Application.Popups.Notification mission;

@@ -1,6 +1,6 @@
 namespace Velsavel.Application {
 	public class Control : Application.Entities.Entity {
-		[UnityEngine.HeaderAttribute("Control settings")]
+		[UnityEngine.Header("Control settings")]
 		public float sensitivity = 0.02f;
 		
 		protected bool drag;

@@ -50,7 +50,7 @@ namespace Velsavel.Application {
 		
 		public enum State { NONE, LOSE, MENU, READY, GAME, FINISH, REVIVE, STORE, MORE, WHEEL, PROMOTION, GAMEWIN }
 		
-		[UnityEngine.HeaderAttribute("Controller references")]
+		[UnityEngine.Header("Controller references")]
 		public Cameras cameras;
 		public Controllers controllers;
 		public Application.Entities.Character character;

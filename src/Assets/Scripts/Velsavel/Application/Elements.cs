@@ -1,6 +1,6 @@
 namespace Velsavel.Application {
 	public class Elements : UnityEngine.MonoBehaviour {
-		[UnityEngine.HeaderAttribute("Elements references")]
+		[UnityEngine.Header("Elements references")]
 		public Pool decoration1;
 		public Pool decoration2;
 		public Pool decoration3;

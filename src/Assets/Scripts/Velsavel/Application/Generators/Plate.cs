@@ -5,7 +5,7 @@ namespace Velsavel.Application.Generators
 {
     public class Plate : Components
     {
-        [UnityEngine.HeaderAttribute("Component settings")]
+        [UnityEngine.Header("Component settings")]
         public Settings settings;
 
         protected int index;

@@ -2,7 +2,7 @@ namespace Velsavel.Application.Misc
 {
     public class DisplayApplication : Velsavel.Entities.Button
     {
-        [UnityEngine.HeaderAttribute("DisplayApplication references")]
+        [UnityEngine.Header("DisplayApplication references")]
         public Controller controller;
         public Node icon;
         public Velsavel.Entities.Text text;

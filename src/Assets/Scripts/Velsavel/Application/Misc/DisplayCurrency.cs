@@ -2,7 +2,7 @@ namespace Velsavel.Application.Misc
 {
     public class DisplayCurrency : Velsavel.Application.Entities.Entity
     {
-        [UnityEngine.HeaderAttribute("DisplayCurrency references")]
+        [UnityEngine.Header("DisplayCurrency references")]
         public Node icon;
         public Velsavel.Entities.Text text;
 

@@ -4,13 +4,13 @@ namespace Velsavel.Application.Misc
     {
         public enum State { TAKEN, CURRENT, LOCKED }
 
-        [UnityEngine.HeaderAttribute("DisplayPromotionElement references")]
+        [UnityEngine.Header("DisplayPromotionElement references")]
         public Controller controller;
         public Velsavel.Entities.Text text;
         public Node taken;
         public Node current;
 
-        [UnityEngine.HeaderAttribute("DisplayPromotionElement settings")]
+        [UnityEngine.Header("DisplayPromotionElement settings")]
         public int reward;
 
         protected bool doubled;

@@ -2,7 +2,7 @@ namespace Velsavel.Application.Misc
 {
     public class DisplayStoreElement : Velsavel.Entities.Button
     {
-        [UnityEngine.HeaderAttribute("DisplayStoreElement references")]
+        [UnityEngine.Header("DisplayStoreElement references")]
         public Controller controller;
         public Node icon;
         public Node locked;

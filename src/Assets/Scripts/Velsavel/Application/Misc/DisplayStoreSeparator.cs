@@ -2,7 +2,7 @@ namespace Velsavel.Application.Misc
 {
     public class DisplayStoreSeparator : Velsavel.Application.Entities.Entity
     {
-        [UnityEngine.HeaderAttribute("DisplayStoreSeparator references")]
+        [UnityEngine.Header("DisplayStoreSeparator references")]
         public Velsavel.Entities.Text text;
 
         protected Item.Category category;

@@ -2,7 +2,7 @@ namespace Velsavel.Application.Misc
 {
     public class UICorlorController : Velsavel.Application.Entities.Entity
     {
-        [UnityEngine.HeaderAttribute("UICorlorController references")]
+        [UnityEngine.Header("UICorlorController references")]
         public Node[] nodes;
 
         public virtual void UpdateUIColor()
