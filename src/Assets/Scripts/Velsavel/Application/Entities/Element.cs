@@ -39,9 +39,9 @@ namespace Velsavel.Application.Entities
 					{
 						foreach(Transform child in transform) 
 						{
-							Node child_Node = child.GetComponent<Node>();
-							if(child_Node!=null)
-								child_Node.Destroy(true);
+							Node node = child.GetComponent<Node>();
+							if(node!=null)
+								node.Destroy(true);
 						}
 
 						this.Destroy(true);

@@ -402,7 +402,7 @@ namespace Velsavel.Application.Generators
                                         t.boost.Create(true);
                                     }
 
-                                    int p = Math.Probably(50) ? -1 : 1;
+                                    int side = Math.Probably(50) ? -1 : 1;
                                     if (position.x < -settings.plate.space.x + bufferSize.x * rndSpaceX)
                                     {
                                         position.x += bufferSize.x * rndSpaceX;
@@ -413,7 +413,7 @@ namespace Velsavel.Application.Generators
                                     }
                                     else
                                     {
-                                        position.x = Math.Range(position.x + bufferSize.x * rndSpaceX * p, -settings.plate.space.x, settings.plate.space.x);
+                                        position.x = Math.Range(position.x + bufferSize.x * rndSpaceX * side, -settings.plate.space.x, settings.plate.space.x);
                                     }
                                 }
                                 else
