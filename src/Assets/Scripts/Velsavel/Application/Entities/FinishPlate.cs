@@ -63,8 +63,8 @@ namespace Velsavel.Application.Entities
 
 		protected virtual void UpdateTexture()
 		{
-			int index = 2002 + controller.counter.values.colorIndex;
-			Node_Misc.SetTexture(this, "Plates/" + index);
+			int id = 2002 + controller.counter.values.colorIndex;
+			Node_Misc.SetTexture(this, "Plates/" + id);
 		}
 
         protected override void Update()

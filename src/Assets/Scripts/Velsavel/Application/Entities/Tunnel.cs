@@ -99,8 +99,8 @@ namespace Velsavel.Application.Entities
 		protected virtual void UpdateTexture()
 		{
 			int index = 2002 + controller.counter.values.colorIndex;
-			string name = "Plates/" + index;
-			Texture mainTexture = (Texture)Resources.Load(name, typeof(Texture));
+			string path = "Plates/" + index;
+			Texture mainTexture = (Texture)Resources.Load(path, typeof(Texture));
 			topRender.material.mainTexture = mainTexture;
 			roadRender.material.mainTexture = mainTexture;
 		}
