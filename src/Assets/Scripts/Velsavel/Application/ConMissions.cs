@@ -20,31 +20,31 @@ namespace Velsavel.Application {
 		
 		public virtual void OnFinish() {
 			this.mission.OnFinish();
-			if (this.mission.state == Velsavel.Application.Misc.Mission.State.COMPLETE) {
+			if (this.mission.state == Application.Misc.Mission.State.COMPLETE) {
 				NextMission();
 			}
 		}
 		
 		public virtual void OnCurrency(int value = 1) {
-			if (this.controller.state == Velsavel.Application.Controller.State.GAME) {
+			if (this.controller.state == Controller.State.GAME) {
 				this.mission.OnCurrency(value);
 			}
 		}
 		
 		public virtual void OnScore(int value = 1) {
-			if (this.controller.state == Velsavel.Application.Controller.State.GAME) {
+			if (this.controller.state == Controller.State.GAME) {
 				this.mission.OnScore(value);
 			}
 		}
 		
 		public virtual void OnJump(int value = 1) {
-			if (this.controller.state == Velsavel.Application.Controller.State.GAME) {
+			if (this.controller.state == Controller.State.GAME) {
 				this.mission.OnJump(value);
 			}
 		}
 		
 		public virtual void OnBoost(int value = 1) {
-			if (this.controller.state == Velsavel.Application.Controller.State.GAME) {
+			if (this.controller.state == Controller.State.GAME) {
 				this.mission.OnBoost(value);
 			}
 		}
@@ -65,7 +65,7 @@ namespace Velsavel.Application {
 			Storage.Save();
 		}
 		
-		public virtual Velsavel.Application.Misc.Mission GetCurrentMission() {
+		public virtual Application.Misc.Mission GetCurrentMission() {
 			return this.mission;
 		}
 		

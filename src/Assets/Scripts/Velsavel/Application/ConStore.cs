@@ -4,29 +4,29 @@ namespace Velsavel.Application {
 		public class Structure {
 			[System.Serializable]
 			public class Balls {
-				public Velsavel.Application.Misc.Item[] social;
-				public Velsavel.Application.Misc.Item[] currency;
-				public Velsavel.Application.Misc.Item[] flag;
-				public Velsavel.Application.Misc.Item[] video;
-				public Velsavel.Application.Misc.Item[] mission;
+				public Misc.Item[] social;
+				public Misc.Item[] currency;
+				public Misc.Item[] flag;
+				public Misc.Item[] video;
+				public Misc.Item[] mission;
 				
-				public virtual Velsavel.Application.Misc.Item[][] GetCategories() {
-					return new Velsavel.Application.Misc.Item[][] { social, currency, flag, video, mission };
+				public virtual Misc.Item[][] GetCategories() {
+					return new Misc.Item[][] { social, currency, flag, video, mission };
 				}
 			}
 			[System.Serializable]
 			public class Plates {
-				public Velsavel.Application.Misc.Item[] currency;
+				public Misc.Item[] currency;
 				
-				public virtual Velsavel.Application.Misc.Item[][] GetCategories() {
-					return new Velsavel.Application.Misc.Item[][] { currency };
+				public virtual Misc.Item[][] GetCategories() {
+					return new Misc.Item[][] { currency };
 				}
 			}
 			public Balls balls;
 			public Plates plates;
 			
-			public virtual Velsavel.Application.Misc.Item[][][] GetTypes() {
-				return new Velsavel.Application.Misc.Item[][][] { balls.GetCategories(), plates.GetCategories() };
+			public virtual Misc.Item[][][] GetTypes() {
+				return new Misc.Item[][][] { balls.GetCategories(), plates.GetCategories() };
 			}
 		}		
 		
@@ -35,9 +35,9 @@ namespace Velsavel.Application {
 		protected override void OnStart() {
 			base.OnStart();
 			this.structure = Json.Get<Structure>("structure.store");
-			foreach (Velsavel.Application.Misc.Item[][] types in GetTypes()) {
-				foreach (Velsavel.Application.Misc.Item[] categories in types) {
-					foreach (Velsavel.Application.Misc.Item item in categories) {
+			foreach (Misc.Item[][] types in GetTypes()) {
+				foreach (Misc.Item[] categories in types) {
+					foreach (Misc.Item item in categories) {
 						item.Reset();
 					}
 				}
@@ -45,7 +45,7 @@ namespace Velsavel.Application {
 			controller.screens.store.OnContent();
 		}
 		
-		public virtual Velsavel.Application.Misc.Item[][][] GetTypes() {
+		public virtual Misc.Item[][][] GetTypes() {
 			return this.structure.GetTypes();
 		}
 		
@@ -54,7 +54,7 @@ namespace Velsavel.Application {
 			if (item != null && item.state == Misc.Item.State.LOCKED) {
 				controller.popups.unlock.newBall.Show(Misc.Item.Type.BALL, item.index, delegate() {
 					switch (controller.controllers.mission.GetCurrentMission().state) {
-						case Misc.Mission.State.NORMAL: controller.ChangeState(Velsavel.Application.Controller.State.FINISH); break;
+						case Misc.Mission.State.NORMAL: controller.ChangeState(Controller.State.FINISH); break;
 						case Misc.Mission.State.COMPLETE: controller.popups.currency.mission.Show(); break;
 					}
 				});
@@ -69,7 +69,7 @@ namespace Velsavel.Application {
 				controller.popups.unlock.index.Show(item.index, item.type, delegate() {
 					item.ChangeState(controller, Misc.Item.State.SELECTED, false);
 					switch (controller.controllers.mission.GetCurrentMission().state) {
-						case Misc.Mission.State.NORMAL: controller.ChangeState(Velsavel.Application.Controller.State.FINISH); break;
+						case Misc.Mission.State.NORMAL: controller.ChangeState(Controller.State.FINISH); break;
 						case Misc.Mission.State.COMPLETE: controller.popups.currency.mission.Show(); break;
 					}
 				});
@@ -87,10 +87,10 @@ namespace Velsavel.Application {
 			item.ChangeState(controller, Misc.Item.State.SELECTED, false);
 		}
 		
-		public virtual Misc.Item GetItemByIndex(Velsavel.Application.Misc.Item.Type t, int i) {
-			foreach (Velsavel.Application.Misc.Item[][] types in GetTypes()) {
-				foreach (Velsavel.Application.Misc.Item[] categories in types) {
-					foreach (Velsavel.Application.Misc.Item item in categories) {
+		public virtual Misc.Item GetItemByIndex(Misc.Item.Type t, int i) {
+			foreach (Misc.Item[][] types in GetTypes()) {
+				foreach (Misc.Item[] categories in types) {
+					foreach (Misc.Item item in categories) {
 						if (item.type == t && item.index == i) {
 							return item;
 						}
@@ -102,10 +102,10 @@ namespace Velsavel.Application {
 		
 		public virtual int GetCurrencyItemsCount(Misc.Item.Type t, bool currency = false) {
 			int r = 0;
-			foreach (Velsavel.Application.Misc.Item[][] types in GetTypes()) {
-				foreach (Velsavel.Application.Misc.Item[] categories in types) { 
-					foreach (Velsavel.Application.Misc.Item item in categories) {
-						if (Velsavel.Application.Misc.Item.Type.NONE == t || item.type == t) {
+			foreach (Misc.Item[][] types in GetTypes()) {
+				foreach (Misc.Item[] categories in types) { 
+					foreach (Misc.Item item in categories) {
+						if (Misc.Item.Type.NONE == t || item.type == t) {
 							if (item.action != Misc.Item.Action.NONE) continue;
 							switch (item.state) { case Misc.Item.State.LOCKED: break; default: continue; }
 							switch (item.category) {
@@ -113,7 +113,7 @@ namespace Velsavel.Application {
 									if (currency) { if (controller.counter.values.currency >= item.price) { r++; } } else { r++; }
 									break;
 								}
-								case Velsavel.Application.Misc.Item.Category.MISSION: {
+								case Misc.Item.Category.MISSION: {
 									if (item.missions <= (controller.controllers.mission.GetCurrentMissionIndex() - 1)) {
 										if (currency) { if (controller.counter.values.currency >= item.price) { r++; } } else { r++; }
 									}
@@ -129,9 +129,9 @@ namespace Velsavel.Application {
 		
 		public virtual int GetItemsCount() {
 			int r = 0;
-			foreach (Velsavel.Application.Misc.Item[][] types in GetTypes()) {
-				foreach (Velsavel.Application.Misc.Item[] categories in types) { 
-					foreach (Velsavel.Application.Misc.Item item in categories) {
+			foreach (Misc.Item[][] types in GetTypes()) {
+				foreach (Misc.Item[] categories in types) { 
+					foreach (Misc.Item item in categories) {
 						r++;
 					}
 				}
@@ -141,9 +141,9 @@ namespace Velsavel.Application {
 		
 		public virtual int GetItemsCount(Misc.Item.Type t, Misc.Item.Category c) {
 			int r = 0;
-			foreach (Velsavel.Application.Misc.Item[][] types in GetTypes()) {
-				foreach (Velsavel.Application.Misc.Item[] categories in types) { 
-					foreach (Velsavel.Application.Misc.Item item in categories) {
+			foreach (Misc.Item[][] types in GetTypes()) {
+				foreach (Misc.Item[] categories in types) { 
+					foreach (Misc.Item item in categories) {
 						if (item.type == t && item.category == c) {
 							r++;
 						}
@@ -155,9 +155,9 @@ namespace Velsavel.Application {
 		
 		public virtual int GetItemsCount(Misc.Item.Type t, Misc.Item.Category c, bool state) {
 			int r = 0;
-			foreach (Velsavel.Application.Misc.Item[][] types in GetTypes()) {
-				foreach (Velsavel.Application.Misc.Item[] categories in types) { 
-					foreach (Velsavel.Application.Misc.Item item in categories) {
+			foreach (Misc.Item[][] types in GetTypes()) {
+				foreach (Misc.Item[] categories in types) { 
+					foreach (Misc.Item item in categories) {
 						if (item.type == t) {
 							if (state) {
 								if (item.category == c) {
@@ -221,14 +221,14 @@ namespace Velsavel.Application {
 			}
 			
 			if (state) {
-				return normals[Velsavel.Application.Math.Random(0, normals.Count - 1)];
+				return normals[Math.Random(0, normals.Count - 1)];
 			}
 			else {
 				if (lockeds.Count > 0) {
-					return lockeds[Velsavel.Application.Math.Random(0, lockeds.Count - 1)];
+					return lockeds[Math.Random(0, lockeds.Count - 1)];
 				}
 				else {
-					return normals[Velsavel.Application.Math.Random(0, normals.Count - 1)];
+					return normals[Math.Random(0, normals.Count - 1)];
 				}
 			}
 		}
@@ -251,10 +251,10 @@ namespace Velsavel.Application {
 			}
 			
 			if (state || lockeds.Count == 0) {
-				return normals[Velsavel.Application.Math.Random(0, normals.Count - 1)];
+				return normals[Math.Random(0, normals.Count - 1)];
 			}
 			else {
-				return lockeds[Velsavel.Application.Math.Random(0, lockeds.Count - 1)];
+				return lockeds[Math.Random(0, lockeds.Count - 1)];
 			}
 		}
 	}
