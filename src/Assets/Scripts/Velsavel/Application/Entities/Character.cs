@@ -142,7 +142,7 @@ namespace Velsavel.Application.Entities
 		{
 			switch(collision.gameObject.tag)
 			{
-				case "SLOP": OnCollisionEnterWithSlop(collision); break;
+				case "SLOP": OnCollisionEnterWithSlope(collision); break;
 				case "TUNNEL": OnCollisionEnterWithTunnel(collision); break;
 				case "DANGER": OnCollisionEnterWithDanger(collision); break;
 				case "BEGIN": OnCollisionEnterWithBegin(collision); break;
@@ -155,7 +155,7 @@ namespace Velsavel.Application.Entities
 		{
 			switch(collision.gameObject.tag)
 			{
-				case "SLOP": OnCollisionExitWithSlop(collision); break;
+				case "SLOP": OnCollisionExitWithSlope(collision); break;
 				case "TUNNEL": OnCollisionExitWithTunnel(collision); break;
 				case "BEGIN": OnCollisionExitWithBegin(collision); break;
 				case "DISK": OnCollisionExitWithDisk(collision); break;
@@ -213,7 +213,7 @@ namespace Velsavel.Application.Entities
 			}
 		}
 
-		protected virtual void OnCollisionEnterWithSlop(Collision collision)
+		protected virtual void OnCollisionEnterWithSlope(Collision collision)
 		{
 			if(collision.gameObject.transform.parent.GetComponent<Slope>().leng > 71)
 			{
@@ -276,7 +276,7 @@ namespace Velsavel.Application.Entities
 		{
 		}
 
-		protected virtual void OnCollisionExitWithSlop(Collision collision)
+		protected virtual void OnCollisionExitWithSlope(Collision collision)
 		{
 			OnGround(false);
 		}
